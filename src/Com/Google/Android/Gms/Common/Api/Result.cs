@@ -1,0 +1,8 @@
+namespace Com.Google.Android.Gms.Common.Api {
+	/// <summary>
+	/// Every API result exposes its status through getStatus.
+	/// </summary>
+	public interface Result {
+		Status getStatus();
+	}
+}

@@ -1,0 +1,129 @@
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using MoreMountains.CorgiEngine;
+using MoreMountains.Tools;
+using UnityEngine;
+
+public class HighscorePosting : MonoBehaviour
+{
+    /// <summary>
+    /// The first posting asks for consent through a dialog; later postings skip it once the stored
+    /// flag is 1.
+    /// </summary>
+    public void preparePosting()
+    {
+        PlayGamesPlatform.Activate();
+        if (PlayerPrefs.GetInt("HasPostedHighscoreBefore") == 1)
+        {
+            postHighscore();
+        } else
+        {
+            Singleton<GUIManager>.Instance.showHighscorePostDialog();
+        }
+    }
+
+    /// <summary>
+    /// Stores consent before posting, so the dialog is not shown again even if this posting fails.
+    /// </summary>
+    public void postHighscoreFirstTime()
+    {
+        PlayerPrefs.SetInt("HasPostedHighscoreBefore", 1);
+        postHighscore();
+    }
+
+    public void postHighscore()
+    {
+        int highscore = Singleton<GUIManager>.Instance.getFinalHighscore();
+        // Levels without a leaderboard yield null and nothing is posted.
+        string boardID = this.getLeaderboardID(Singleton<LevelManager>.Instance.isLevel);
+        if (boardID == null)
+        {
+            return;
+        }
+        if (PlayGamesPlatform.Instance.localUser.authenticated)
+        {
+            this.reportScore(highscore, boardID);
+        }
+        else
+        {
+            // Score and board are captured now, so a late login still posts this result.
+            PlayGamesPlatform.Instance.localUser.Authenticate((bool success) =>
+            {
+                if (success)
+                {
+                    this.reportScore(highscore, boardID);
+                } else
+                {
+                    Debug.Log("Login failed");
+                }
+            });
+        }
+    }
+
+    public void reportScore(int score, string boardID)
+    {
+        // Checked again because this method is public and may be called without a login.
+        if (PlayGamesPlatform.Instance.localUser.authenticated)
+        {
+            PlayGamesPlatform.Instance.ReportScore(score, boardID, (bool success) =>
+            {
+                if (success)
+                {
+                    // The button is only disabled on success; a failure shows a notice and allows
+                    // another try.
+                    Singleton<GUIManager>.Instance.hideHighscorePostDialog();
+                    Singleton<GUIManager>.Instance.disableHighscorePostButton();
+                } else
+                {
+                    Singleton<GUIManager>.Instance.showHighscorePostFailedInformation();
+                }
+            });
+        }
+    }
+
+    /// <summary>
+    /// Level 3 and level 7 have no board and fall to the null default.
+    /// </summary>
+    public string getLeaderboardID(LEVEL level)
+    {
+        switch (level)
+        {
+            case LEVEL.LEVEL1:
+                {
+                    return "LEADERBOARD_ID_LEVEL_1";
+                }
+            case LEVEL.LEVEL2:
+                {
+                    return "LEADERBOARD_ID_LEVEL_2";
+                }
+            case LEVEL.LEVEL4:
+                {
+                    return "LEADERBOARD_ID_LEVEL_4";
+                }
+            case LEVEL.LEVEL5:
+                {
+                    return "LEADERBOARD_ID_LEVEL_5";
+                }
+            case LEVEL.LEVEL6:
+                {
+                    return "LEADERBOARD_ID_LEVEL_6";
+                }
+            case LEVEL.LEVEL8:
+                {
+                    return "LEADERBOARD_ID_LEVEL_8";
+                }
+            case LEVEL.LEVEL9:
+                {
+                    return "LEADERBOARD_ID_LEVEL_9";
+                }
+            case LEVEL.LEVEL10:
+                {
+                    return "LEADERBOARD_ID_LEVEL_10";
+                }
+            default:
+                {
+                    return null;
+                }
+        }
+    }
+}
