@@ -157,7 +157,7 @@ public class AleaAIWalk : AIWalk {
     }
 
     /// <summary>
-    /// Timeline in LEVEL_0: 1 + 0.5 + 0.25 + 0.25 + 0.75 + 0.5 + 0.25 + 1 + 0.25 + 0.5 = 5.25 s
+    /// Timeline in BOTTOM: 1 + 0.5 + 0.25 + 0.25 + 0.75 + 0.5 + 0.25 + 1 + 0.25 + 0.5 = 5.25 s
     /// frozen. In any other area only the first 1.75 s apply.
     /// </summary>
     private IEnumerator<float> _shoot() {
@@ -185,7 +185,7 @@ public class AleaAIWalk : AIWalk {
         yield return Timing.WaitForSeconds(0.25f);
         _animator.SetBool("Punch", false);
 
-        if (_areaManager.currentArea == BossArenaAreaManager.AREAS.LEVEL_0) {
+        if (_areaManager.currentArea == BossArenaAreaManager.BossArenaAreaIdentifier.BOTTOM) {
             _animator.SetBool("TeleportStart", true);
 
             //teleport to gong black box
@@ -243,9 +243,9 @@ public class AleaAIWalk : AIWalk {
     }
 
     private IEnumerator<float> _teleport() {
-        // Outside LEVEL_0 the boss unfreezes at once and the lost-sight timer starts again from
+        // Outside BOTTOM the boss unfreezes at once and the lost-sight timer starts again from
         // zero.
-        if (_areaManager.currentArea == BossArenaAreaManager.AREAS.LEVEL_0) {
+        if (_areaManager.currentArea == BossArenaAreaManager.BossArenaAreaIdentifier.BOTTOM) {
             _animator.SetBool("TeleportStart", true);
 
             //teleport to gong black box

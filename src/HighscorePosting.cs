@@ -90,35 +90,35 @@ public class HighscorePosting : MonoBehaviour
         {
             case LEVEL.LEVEL1:
                 {
-                    return "LEADERBOARD_ID_LEVEL_1";
+                    return LeaderboardManager.leaderboard_level_1_markt;
                 }
             case LEVEL.LEVEL2:
                 {
-                    return "LEADERBOARD_ID_LEVEL_2";
+                    return LeaderboardManager.leaderboard_level_2_highlands;
                 }
             case LEVEL.LEVEL4:
                 {
-                    return "LEADERBOARD_ID_LEVEL_4";
+                    return LeaderboardManager.leaderboard_level_4_mine;
                 }
             case LEVEL.LEVEL5:
                 {
-                    return "LEADERBOARD_ID_LEVEL_5";
+                    return LeaderboardManager.leaderboard_level_5_dixiland;
                 }
             case LEVEL.LEVEL6:
                 {
-                    return "LEADERBOARD_ID_LEVEL_6";
+                    return LeaderboardManager.leaderboard_level_6_karibik;
                 }
             case LEVEL.LEVEL8:
                 {
-                    return "LEADERBOARD_ID_LEVEL_8";
+                    return LeaderboardManager.leaderboard_level_8_wald;
                 }
             case LEVEL.LEVEL9:
                 {
-                    return "LEADERBOARD_ID_LEVEL_9";
+                    return LeaderboardManager.leaderboard_level_9_backstage;
                 }
             case LEVEL.LEVEL10:
                 {
-                    return "LEADERBOARD_ID_LEVEL_10";
+                    return LeaderboardManager.leaderboard_level_10_feuershow;
                 }
             default:
                 {
