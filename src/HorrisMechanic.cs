@@ -60,7 +60,7 @@ public class HorrisMechanic : MonoBehaviour
 			}
 		}else if(outOfCoins == false && throwCounter == 3) { //throws drink after 3 coins
 			ThrowDrink();
-			throwCounter = 0;
+			throwCounter = -1; // the increment below starts the next three coins at 0
 		}else if(outOfCoins == true && throwCounter == 2) { //throws drink after 2 coins
 			ThrowDrink();
 			throwCounter = 0;

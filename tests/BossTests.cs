@@ -250,6 +250,10 @@ public class BossTests : SceneTest
 		Assert.Equal((3, 0, 0), (coin.ShotsFired, beer.ShotsFired, wine.ShotsFired));
 		Run(2.25f);
 		Assert.Equal((3, 1, 0), (coin.ShotsFired, beer.ShotsFired, wine.ShotsFired));
+		Run(6.75f);
+		Assert.Equal((6, 1, 0), (coin.ShotsFired, beer.ShotsFired, wine.ShotsFired));
+		Run(2.25f);
+		Assert.Equal((6, 1, 1), (coin.ShotsFired, beer.ShotsFired, wine.ShotsFired));
 		Run(120f);
 		Assert.Equal(30, coin.ShotsFired);
 		Assert.InRange(beer.ShotsFired - wine.ShotsFired, 0, 1);
