@@ -15,7 +15,7 @@ namespace UnityEngine
 		CullCompletely
 	}
 
-	/// <summary>Holds the animation parameters; a trigger reads as a bool until it is reset.</summary>
+	/// <summary>Holds the animation parameters; a trigger that was set reads as a true bool.</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
@@ -26,7 +26,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out bool value) && value;
 		public void SetTrigger(string name) => parameters[name] = true;
-		public void ResetTrigger(string name) => parameters[name] = false;
 	}
 
 	public class Renderer : Component
@@ -108,7 +107,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -122,7 +120,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public float distance { get; internal set; }
-		public Vector2 point { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
 
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -148,7 +145,7 @@ namespace UnityEngine
 						float? t = Enter(origin, dir, box);
 						if (t.HasValue && t.Value <= distance && (!best || t.Value < best.distance))
 						{
-							best = new RaycastHit2D { collider = box, distance = t.Value, point = origin + dir * t.Value };
+							best = new RaycastHit2D { collider = box, distance = t.Value };
 						}
 					}
 				}

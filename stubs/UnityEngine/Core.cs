@@ -10,7 +10,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static double timeAsDouble { get; internal set; }
 		public static float time => (float)timeAsDouble;
 		public static float timeScale { get; set; } = 1f;
@@ -49,8 +48,6 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static void SetInt(string key, int value) => values[key] = value;
-		public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static void SetFloat(string key, float value) => values[key] = value;
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetString(string key, string value) => values[key] = value;
 		public static bool HasKey(string key) => values.ContainsKey(key);
@@ -110,17 +107,17 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; }
 	}
 
-	/// <summary>A set of layers; the layer table holds the layers the scripts name.</summary>
+	/// <summary>A set of layers, one bit each; the layer table holds the layers the scripts name.</summary>
 	public struct LayerMask
 	{
-		static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Platforms", "Player", "", "", "", "Enemies" };
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { ["Default"] = 0, ["Enemies"] = 13 };
 
 		public int value;
 
 		public static implicit operator int(LayerMask mask) => mask.value;
 		public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
-		public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layers, layerName);
+		public static int NameToLayer(string layerName) => layers.TryGetValue(layerName, out int layer) ? layer : -1;
 	}
 
 	/// <summary>Editor drawing; there is no renderer, so nothing is drawn.</summary>

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.timeAsDouble += Time.deltaTime;
 			foreach (MonoBehaviour mb in Running(false))
@@ -95,7 +94,6 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.timeAsDouble = 0;
 			Time.deltaTime = 0;
-			Time.unscaledDeltaTime = 0;
 			Time.timeScale = 1f;
 			PlayerPrefs.DeleteAll();
 			Random.InitState(Environment.TickCount);

@@ -62,8 +62,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null, null);
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Clone(original, position, rotation);
-
-		public override string ToString() => name;
 	}
 
 	/// <summary>
