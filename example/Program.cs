@@ -100,7 +100,7 @@ public static class Program
 			Console.WriteLine(
 				$"{second}s  screen: {(active != null ? active.name : "none")}" +
 				$" | logo: {logo.figures.GetComponent<RectTransform>().anchoredPosition}" +
-				$" | background: {(logo.background.activeSelf ? "shown" : "gone")}" +
+				$" | background: {(!logo.background.activeSelf ? "gone" : logo.background.GetComponent<Image>().color.a < 0.01f ? "faded" : "shown")}" +
 				$" | first-start panel: {(main.firstStartInfoPanel.activeSelf ? "shown" : "hidden")}" +
 				$" | language: {PlayerPrefs.GetString("CurrentLanguage")} ({language.GetComponent<Image>().sprite?.name})" +
 				$" | {audio.soundButton.GetComponent<Image>().sprite?.name}, {audio.musicButton.GetComponent<Image>().sprite?.name}" +
