@@ -34,6 +34,15 @@ public class EnemyAndSceneTests : SceneTest
 
 	static void Hit(Component trigger, GameObject other) => trigger.gameObject.SendMessage("OnTriggerEnter2D", other.GetComponent<BoxCollider2D>());
 
+	/// <summary>A walking enemy that dashes at what it sees on layer 9.</summary>
+	AIDashOnSight DashEnemy()
+	{
+		AIDashOnSight sight = Make("Enemy", typeof(Character), typeof(CorgiController), typeof(AIWalk), typeof(CharacterHorizontalMovement),
+			typeof(CharacterDash), typeof(AIDashOnSight), typeof(BoxCollider2D)).GetComponent<AIDashOnSight>();
+		sight.TargetLayerMask = 1 << 9;
+		return sight;
+	}
+
 	RockProjectileSpawner Rock(bool animated)
 	{
 		GameObject prefab = Make("Projectile", typeof(SpriteRenderer), typeof(PathedProjectile));
@@ -116,10 +125,8 @@ public class EnemyAndSceneTests : SceneTest
 	[Fact]
 	public void J23_DashesAtSeenPlayerUnlessBlockedAndStoppersEndIt()
 	{
-		GameObject enemy = Make("Enemy", typeof(Character), typeof(CorgiController), typeof(AIWalk), typeof(CharacterHorizontalMovement),
-			typeof(CharacterDash), typeof(AIDashOnSight), typeof(BoxCollider2D));
-		AIDashOnSight sight = enemy.GetComponent<AIDashOnSight>();
-		sight.TargetLayerMask = 1 << 9;
+		AIDashOnSight sight = DashEnemy();
+		GameObject enemy = sight.gameObject;
 		sight.BlockingMask = 1 << 8;
 		At("Player", 5, typeof(BoxCollider2D)).layer = 9;
 		GameObject wall = At("Wall", 2, typeof(BoxCollider2D));
@@ -159,10 +166,8 @@ public class EnemyAndSceneTests : SceneTest
 	[Fact]
 	public void AIDashOnSight_NoDashTooCloseOrUnseenAndStopsOnHit()
 	{
-		GameObject enemy = Make("Enemy", typeof(Character), typeof(CorgiController), typeof(AIWalk), typeof(CharacterHorizontalMovement),
-			typeof(CharacterDash), typeof(AIDashOnSight), typeof(BoxCollider2D));
-		AIDashOnSight sight = enemy.GetComponent<AIDashOnSight>();
-		sight.TargetLayerMask = 1 << 9;
+		AIDashOnSight sight = DashEnemy();
+		GameObject enemy = sight.gameObject;
 		sight.MinDistance = 3;
 		sight.stopDashingOnHit = true;
 		GameObject player = At("Player", 3, typeof(BoxCollider2D));
