@@ -293,7 +293,7 @@ public class HudAndPlayerTests : SceneTest
 		Assert.Equal(0f, gui.DrunkenessBars[0].BarProgress, 4);
 
 		health.CurrentHealth = 3;
-		d.StartCoroutine(d.stopSuperDrunkeness());
+		p.SendMessage("stopSuperDrunkeness");
 		Run(2.1f);
 		Assert.False(c.IsPukeReady || health.SpecialAbilityInvulnerable);
 		Assert.Equal((6f, 10), (Speed(p), health.CurrentHealth));

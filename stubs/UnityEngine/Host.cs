@@ -209,7 +209,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Calls a message on a script by name, private and inherited methods too; a thrown exception is logged, as Unity does.</summary>
+		/// <summary>Calls a message on a script by name, private and inherited methods too; one that returns IEnumerator starts as a coroutine and a thrown exception is logged, as Unity does.</summary>
 		internal static void Call(MonoBehaviour mb, string name, params object[] args)
 		{
 			MethodInfo method = FindMethod(mb.GetType(), name, args.Length);
@@ -219,7 +219,11 @@ namespace UnityEngine
 			}
 			try
 			{
-				method.Invoke(mb, args);
+				object result = method.Invoke(mb, args);
+				if (method.ReturnType == typeof(IEnumerator))
+				{
+					mb.StartCoroutine((IEnumerator)result);
+				}
 			}
 			catch (TargetInvocationException e)
 			{
