@@ -164,6 +164,17 @@ public class HudAndPlayerTests : SceneTest
 		Assert.True((fourThree ? gui.VideoClipButtonObject_4_3 : gui.VideoClipButtonObject).activeSelf);
 	}
 
+	[Fact]
+	public void WithoutTheFourThreeLayoutsANarrowScreenShowsTheDefaultControls()
+	{
+		Host.SetScreen(1024, 768);
+		GUIManager gui = Hud();
+		(gui.Arrows_4_3, gui.Buttons_4_3) = (null, null);
+		Load();
+		gui.SetMobileControlsActive(true, InputManager.MovementControls.Arrows);
+		Assert.True(gui.Arrows.gameObject.activeSelf && gui.Buttons.gameObject.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]

@@ -323,7 +323,9 @@ namespace MoreMountains.CorgiEngine
                     }
                 }else{
                     Arrows.gameObject.SetActive(state);
-                    Arrows_4_3.gameObject.SetActive(false);
+                    if (Arrows_4_3 != null) {
+                        Arrows_4_3.gameObject.SetActive(false);
+                    }
                     if (state && movementControl == InputManager.MovementControls.Arrows)
                     {
                         Arrows.alpha = _initialJoystickAlpha;
@@ -353,7 +355,9 @@ namespace MoreMountains.CorgiEngine
                     }
                 }else{
                     Buttons.gameObject.SetActive(state);
-                    Buttons_4_3.gameObject.SetActive(false);
+                    if (Buttons_4_3 != null) {
+                        Buttons_4_3.gameObject.SetActive(false);
+                    }
                     if (state)
                     {
                         Buttons.alpha = _initialButtonsAlpha;
