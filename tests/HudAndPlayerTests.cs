@@ -314,12 +314,17 @@ public class HudAndPlayerTests : SceneTest
 	public void DrunkennessTiersAndItsMaximum()
 	{
 		GUIManager gui = Hud();
-		GameObject p = Player();
+		GameObject p = Player(typeof(CharacterHandleWeapon));
 		Drunkeness d = Drunk(p);
+		Drink drink = Make<Drink>();
+		(drink.DrunkenessToAdd, drink.doSpinOnPickup) = (66, false);
 		Load();
 		CharacterStates.CharacterConditions State() => p.GetComponent<Character>().ConditionState.CurrentState;
 
-		d.GetDrunkeness(66, null);
+		// A drink picked with no weapon equipped adds no flask, and is gone.
+		Enter(drink, p);
+		Assert.False(drink.gameObject.activeSelf);
+		Assert.Equal(66f, d.CurrentDrunkeness);
 		Assert.Equal(CharacterStates.CharacterConditions.Normal, State());
 		d.GetDrunkeness(1, null);
 		Assert.Equal(CharacterStates.CharacterConditions.Drunk, State());
@@ -328,6 +333,14 @@ public class HudAndPlayerTests : SceneTest
 		Assert.Equal(100f, d.CurrentDrunkeness);
 		Assert.Equal(1f, gui.DrunkenessBars[0].BarProgress);
 		Assert.True(gui.DrunkButton.activeSelf);
+
+		// Stopped at once while super-drunk: the next drinks count again.
+		InputManager.Instance.DrunkButton.State.ChangeState(MMInput.ButtonStates.ButtonDown);
+		Host.Step(1f / 60);
+		d.InstantlyStopDrunkeness();
+		d.GetDrunkeness(70, null);
+		Assert.Equal(CharacterStates.CharacterConditions.Drunk, State());
+		Assert.Equal(6.2f, Speed(p), 4);
 	}
 
 	[Fact]

@@ -44,7 +44,8 @@ namespace MoreMountains.CorgiEngine
 			_character_Drunkeness.GetDrunkeness(DrunkenessToAdd, gameObject);
 
 			// Add a flask to the drink
-			Flask _character_Flask = _collider.GetComponent<CharacterHandleWeapon>().CurrentWeapon.GetComponent<Flask>();
+			Weapon _character_Weapon = _collider.GetComponent<CharacterHandleWeapon>().CurrentWeapon;
+			Flask _character_Flask = (_character_Weapon != null) ? _character_Weapon.GetComponent<Flask>() : null;
 
 			if (_character_Flask != null)
 			{
@@ -81,9 +82,9 @@ namespace MoreMountains.CorgiEngine
 					{
 						// Pops the drink upward before it is deactivated 0.25 s later.
 						_rigidbody.velocity = new Vector2(0, 4.5f);
-
-						StartCoroutine(DeactivateWithDelay());
 					}
+
+					StartCoroutine(DeactivateWithDelay());
 				} else {
 					this.gameObject.SetActive(false);
 				}

@@ -352,6 +352,7 @@ namespace MoreMountains.CorgiEngine
 				runningStopDrunkenessCoroutine = null;
 			}
 
+			superDrunk = false;
 			SoundManager.Instance.StopDrunkenessMusic();
 			_characterHealth.SpecialAbilityInvulnerable = false;
 			_characterHealth.ResetHealthToMaxHealth();

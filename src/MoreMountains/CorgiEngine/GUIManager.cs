@@ -1357,7 +1357,7 @@ namespace MoreMountains.CorgiEngine
             {
                 if (bar == null)
                 {
-                    return;
+                    continue;
                 }
                 if (bar.PlayerID == playerID)
                 {
@@ -1383,7 +1383,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				if (bar==null)
 				{
-					return;
+					continue;
 				}
 				if (bar.PlayerID==playerID)
 				{
@@ -1406,7 +1406,10 @@ namespace MoreMountains.CorgiEngine
                 }
             }
 
-            BossHealthBar.UpdateBar(currentHealth, minHealth, maxHealth);
+            if (BossHealthBar != null)
+            {
+                BossHealthBar.UpdateBar(currentHealth, minHealth, maxHealth);
+            }
         }
 
         public virtual void SetLevelName(string name)
