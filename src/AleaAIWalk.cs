@@ -231,6 +231,10 @@ public class AleaAIWalk : AIWalk {
             // Walking resumes in the direction the landing spot faces.
             _direction = newBottomPosition.facingDirection == Character.FacingDirections.Right ? Vector2.right : Vector2.left;
         }
+        else {
+            // Walks away from the wall it shot at, the way it now faces.
+            ChangeDirection();
+        }
         // Both area paths end here. The flag is cleared last so Update resumes only once
         // everything is restored.
         _character.UnFreeze();

@@ -87,9 +87,8 @@ public class HauptmannFlagMechanic : MonoBehaviour
             // The 1.9 seconds let the raise animation play before the attack starts.
             yield return new WaitForSeconds(1.9f);
             setAnimatorState("Idle");
-            // The int overload of Range excludes the maximum, so this always yields 0 and only the
-            // first launcher found ever fires.
-            int catLauncherIndex = UnityEngine.Random.Range(0, 1);
+            // The int overload of Range excludes the maximum, so any launcher found can fire.
+            int catLauncherIndex = UnityEngine.Random.Range(0, catLaunchers.Length);
             catLaunchers[catLauncherIndex].startRockSpawning();
             this.lastFlagState = FlagState.RIGHT;
         }

@@ -25,7 +25,7 @@ public class HorrisMechanic : MonoBehaviour
 	protected bool outOfCoins;
 
 	/// <summary>
-	/// Grabs various components and starts throwing repeatedly
+	/// Grabs various components
 	/// </summary>
 	protected virtual void Awake()
 	{
@@ -37,6 +37,13 @@ public class HorrisMechanic : MonoBehaviour
 		_direction = _character.IsFacingRight ? Vector2.right : Vector2.left;
 		_initialDirection = _direction;
 		_initialScale = transform.localScale;
+	}
+
+	/// <summary>
+	/// Starts throwing repeatedly, again on every enable after OnDisable stopped it
+	/// </summary>
+	protected virtual void OnEnable()
+	{
 		InvokeRepeating("Throw", 2.25f, 2.25f);
 	}
 

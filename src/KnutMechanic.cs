@@ -29,7 +29,7 @@ public class KnutMechanic : MonoBehaviour
 	protected int actionsInARow;
 
 	/// <summary>
-	/// Grabs various components and starts the intro sequence
+	/// Grabs various components
 	/// </summary>
 	protected virtual void Awake()
 	{
@@ -44,6 +44,13 @@ public class KnutMechanic : MonoBehaviour
 		_direction = _character.IsFacingRight ? Vector2.right : Vector2.left;
 		_initialDirection = _direction;
 		_initialScale = transform.localScale;
+	}
+
+	/// <summary>
+	/// Starts the intro sequence, again on every enable after OnDisable stopped the jumping
+	/// </summary>
+	protected virtual void OnEnable()
+	{
 		StartCoroutine(delayOnStart());
 	}
 

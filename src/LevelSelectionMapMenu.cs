@@ -123,7 +123,11 @@ public class LevelSelectionMapMenu : MonoBehaviour
 	/// </summary>
 	public void goToSelectedLevel()
 	{
-		// Before any setSelectedLevel call the name is null, so this passes null to GotoLevel.
+		// Before any setSelectedLevel call there is no level to go to.
+		if (selectedLevelName == null)
+		{
+			return;
+		}
 		LevelManager.Instance.GotoLevel(selectedLevelName);
 	}
 
@@ -169,6 +173,7 @@ public class LevelSelectionMapMenu : MonoBehaviour
 			fummelfipsSelected = true;
 			hotzeSelected = false;
 		}
+		updateCharacterSelectionGUI();
 	}
 
 	private void updateCharacterSelectionGUI()

@@ -71,11 +71,9 @@ public class LevelSelectionMenuController : MonoBehaviour
 
 	private void ChangeScreen(GameObject screen)
 	{
-		// Only the map menu is deactivated here, so a screen shown earlier stays active when
-		// another one opens.
 		deactivateAllScreens();
 		activeMenu = screen;
-		// A null or unassigned screen field throws here, after the map has already been hidden.
+		// A null or unassigned screen field throws here, after the screens have already been hidden.
 		activeMenu.SetActive(true);
 	}
 
@@ -86,6 +84,10 @@ public class LevelSelectionMenuController : MonoBehaviour
 	public void deactivateAllScreens()
 	{
 		levelSelectionMapMenu.SetActive(false);
+		settingsMenu.SetActive(false);
+		helpMenu.SetActive(false);
+		controlsMenu.SetActive(false);
+		creditsMenu.SetActive(false);
 		// Clearing the selected object keeps keyboard or controller focus from staying on a hidden
 		// element.
 		eventSystem.SetSelectedGameObject(null);

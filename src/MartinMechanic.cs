@@ -28,7 +28,10 @@ public class MartinMechanic : MonoBehaviour {
         for(int i = 0; i < randomSpawner.Length; i++) {
             rockRandomSpawners[i] = randomSpawner[i].GetComponent<RockProjectileSpawner>();
         }
-            
+    }
+
+    // The engine sound that OnDisable destroys starts again on every enable.
+    private void OnEnable() {
         if(engineSfx != null)
             currentEngineSfxSource = SoundManager.Instance.InstantiateAudioSource(engineSfx, -1f, transform.position, transform.rotation);
     }

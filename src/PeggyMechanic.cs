@@ -143,6 +143,15 @@ public class PeggyMechanic : MonoBehaviour, MMEventListener<MMBossDamagedEvent>
         this.MMEventStopListening<MMBossDamagedEvent>();
         // This kills every coroutine tagged "peggy", not only this instance's.
         Timing.KillCoroutines("peggy");
+        // The killed coroutines can no longer clear their flags or turn stomping and touch damage
+        // back on, so the boss starts over when it is enabled again.
+        delayIsRunning = false;
+        isCommanding = false;
+        isSupercommanding = false;
+        isWhirling = false;
+        doesInstantMechanic = false;
+        _stompable.enabled = true;
+        _damageOnTouch.enabled = true;
     }
 
     private IEnumerator<float> _delayMechanicStart()
@@ -268,8 +277,8 @@ public class PeggyMechanic : MonoBehaviour, MMEventListener<MMBossDamagedEvent>
                 break;
         }
 
-        // Random.Range on ints excludes max, so with 5 positions this picks from IDs 0 to 3.
-        int nextPositionID = this.GetRandomInteger(0, teleportPositions.Length - 1,
+        // Random.Range on ints excludes max, so with 5 positions this picks from IDs 0 to 4.
+        int nextPositionID = this.GetRandomInteger(0, teleportPositions.Length,
             lastTeleportPositionID,
             currentPlayerPosition);
         transform.position = teleportPositions[nextPositionID].transform.position;
@@ -320,10 +329,14 @@ public class PeggyMechanic : MonoBehaviour, MMEventListener<MMBossDamagedEvent>
 
     /// <summary>
     /// While idle or commanding, damage starts the instant sequence at once. While supercommanding,
-    /// it starts after 2 s. While whirling, damage is ignored.
+    /// it starts after 2 s. While whirling or while an instant sequence runs, damage is ignored.
     /// </summary>
     public void OnMMEvent(MMBossDamagedEvent eventType)
     {
+        if (doesInstantMechanic)
+        {
+            return;
+        }
         if (isWhirling == false && isSupercommanding == false)
         {
             doesInstantMechanic = true;

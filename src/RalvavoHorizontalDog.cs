@@ -15,12 +15,13 @@ public class RalvavoHorizontalDog : MonoBehaviour
     public RockProjectileSpawner projectileSpawner;
 
     protected bool isActive;
+    protected CoroutineHandle sequenceHandle;
 
     public void startProjectile()
     {
         if (isActive)
         {
-            Timing.RunCoroutine(doProjectileStuff(), "ralvavo");
+            sequenceHandle = Timing.RunCoroutine(doProjectileStuff(), "ralvavo");
         }
     }
 
@@ -32,9 +33,8 @@ public class RalvavoHorizontalDog : MonoBehaviour
         }
         _dogAnimator.SetBool("Active", false);
         _dogAnimator.SetBool("Howl", false);
-        // This kills every coroutine tagged "ralvavo", including RalvavoMechanic's stomp and the other
-        // dogs' sequences.
-        Timing.KillCoroutines("ralvavo");
+        // Only this dog's sequence; the boss kills every "ralvavo" coroutine itself.
+        Timing.KillCoroutines(sequenceHandle);
     }
 
     /// <summary>
@@ -46,7 +46,10 @@ public class RalvavoHorizontalDog : MonoBehaviour
         if (isActive)
         {
             _dogAnimator.SetBool("Active", true);
-            lightObject.SetActive(true);
+            if (lightObject != null)
+            {
+                lightObject.SetActive(true);
+            }
             yield return Timing.WaitForSeconds(2.0f);
             
             _dogAnimator.SetBool("Howl", true);
@@ -59,7 +62,10 @@ public class RalvavoHorizontalDog : MonoBehaviour
             yield return Timing.WaitForSeconds(0.5f);
 
             _dogAnimator.SetBool("Active", false);
-            lightObject.SetActive(false);
+            if (lightObject != null)
+            {
+                lightObject.SetActive(false);
+            }
         }
     }
 

@@ -56,7 +56,14 @@ public class RalvavoMechanic : MonoBehaviour
         {
             horizontalDogs[i] = objHorizontal[i].GetComponent<RalvavoHorizontalDog>();
         }
+    }
 
+    /// <summary>
+    /// Runs after Awake and on every re-enable, so the dogs and the repeating fire that OnDisable
+    /// stops start again.
+    /// </summary>
+    private void OnEnable()
+    {
         foreach (var dog in horizontalDogs)
         {
             dog.setActive(true);
@@ -67,8 +74,8 @@ public class RalvavoMechanic : MonoBehaviour
             dog.setActive(true);
         }
         
-        // Looked up by method name: first call at 8 s, then every 8 s, until CancelInvoke in
-        // OnDisable.
+        // Looked up by method name: first call at 8 s after enabling, then every 8 s, until
+        // CancelInvoke in OnDisable.
         InvokeRepeating("startHorizontalProjectiles", 8f, 8f);
     }
 

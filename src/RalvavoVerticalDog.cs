@@ -20,6 +20,7 @@ public class RalvavoVerticalDog : MonoBehaviour {
 	public float activateAfterSeconds = 4f;
 	protected float counter;
 	protected bool waitForCoroutine;
+	protected CoroutineHandle sequenceHandle;
 
 	protected bool isActive;
 
@@ -43,8 +44,9 @@ public class RalvavoVerticalDog : MonoBehaviour {
 			if (counter >= activateAfterSeconds) {
 				waitForCoroutine = true;
 				counter = 0f;
-				// Tagged "ralvavo" so stopAllCoroutines can kill this sequence.
-				Timing.RunCoroutine(_activateDamageCollider(), "ralvavo");
+				// The handle lets stopAllCoroutines kill this dog's sequence alone; the "ralvavo" tag
+				// lets the boss kill them all.
+				sequenceHandle = Timing.RunCoroutine(_activateDamageCollider(), "ralvavo");
 			}
 		}
 	}
@@ -75,15 +77,15 @@ public class RalvavoVerticalDog : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Killing the sequence midway leaves waitForCoroutine true, so no new sequence starts until
-	/// something resets it.
+	/// Kills this dog's sequence and clears its busy flag, so a new sequence can start later.
 	/// </summary>
 	public void stopAllCoroutines() {
 		lightObject.SetActive(false);
 		damageColliderObject.SetActive(false);
 		_dogAnimator.SetBool("Active", false);
 		_dogAnimator.SetBool("Howl", false);
-		Timing.KillCoroutines("ralvavo");
+		Timing.KillCoroutines(sequenceHandle);
+		waitForCoroutine = false;
 	}
 
 	public void setActive(bool state) {

@@ -61,6 +61,7 @@ public class RockProjectileSpawner : MonoBehaviour
         {
             // Without an Animator the rock launches immediately and no timing applies.
             projectile = rockSpawner.startProjectile();
+            setVisualsEnabled(false);
         }
 
         if (destroySfx != null)

@@ -34,8 +34,12 @@ public class ShootDown : MonoBehaviour
 		_direction = (_character.IsFacingRight) ? Vector2.right : Vector2.left;
 		_initialDirection = _direction;
 		_initialScale = transform.localScale;
+	}
+
+	protected virtual void OnEnable()
+	{
 		// The first throw comes after throwInterval seconds and then repeats every throwInterval.
-		// The value is read only here, so later changes have no effect.
+		// The value is read only here, so later changes apply from the next enable.
 		InvokeRepeating ("Throw", throwInterval, throwInterval);
 	}
 
@@ -45,7 +49,7 @@ public class ShootDown : MonoBehaviour
 			// range.
 			float distance = Vector2.Distance ((Vector2)transform.position, (Vector2)mainCamera.transform.position);
 			if (distance < minimumDistanceToCamera) {
-				if (WeaponPool.Length > 0 && WeaponPool.Length < 2) {
+				if (WeaponPool.Length > 0) {
 						int switcher = Random.Range (0, WeaponPool.Length);
 						_characterHandleWeapon.ChangeWeapon (WeaponPool [switcher]);
 				}
@@ -58,8 +62,7 @@ public class ShootDown : MonoBehaviour
 	}
 
     protected virtual void OnDisable() {
-        // The repeat is not restored on re-enable, because InvokeRepeating is only called in
-        // Awake.
+        // OnEnable starts the repeat again.
         CancelInvoke(); 
     }
 }

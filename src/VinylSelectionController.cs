@@ -277,7 +277,10 @@ public class VinylSelectionController : MonoBehaviour
 		// playing.
 		StopButtonAction();
 
-		// Create new audiosource for SoundManager
+		// Create new audiosource for SoundManager, in place of the previous one
+		if (currentAudioSource != null) {
+			Destroy(currentAudioSource);
+		}
 		currentAudioSource = gameObject.AddComponent<AudioSource>();
 		currentAudioSource.playOnAwake = false;
 		// A spatialBlend of 0 makes the source fully 2D, so the panel's position does not change
@@ -459,6 +462,9 @@ public class VinylSelectionController : MonoBehaviour
 		}
 		currentVinyl = LEVEL.NONE;
 		currentButton = null;
+		if (currentAudioSource != null) {
+			Destroy(currentAudioSource);
+		}
 		currentAudioSource = null;
 	}
 }

@@ -63,8 +63,8 @@ public class WilliamMechanic : MonoBehaviour, MMEventListener<MMBossShot>, MMEve
     {
         currentCooldown -= Time.deltaTime;
 
-        // No shot check while dashing.
-        if (currentCooldown <= 0 && !_characterDash.isDashing())
+        // No shot check while dashing or while an attack still runs.
+        if (currentCooldown <= 0 && !_characterDash.isDashing() && currentShootRoutine == null)
         {
             _directionShoot = _character.IsFacingRight ? Vector2.right : Vector2.left;
 
@@ -94,6 +94,8 @@ public class WilliamMechanic : MonoBehaviour, MMEventListener<MMBossShot>, MMEve
     {
         this.MMEventStopListening<MMBossStomped>();
         this.MMEventStopListening<MMBossShot>();
+        // Deactivation stops the attack, so the next one may start once enabled again.
+        currentShootRoutine = null;
     }
 
     /// <summary>
@@ -144,6 +146,7 @@ public class WilliamMechanic : MonoBehaviour, MMEventListener<MMBossShot>, MMEve
         _animator.SetBool("Burning", false);
 
         _aiWalk.enabled = true;
+        currentShootRoutine = null;
     }
 
     /// <summary>

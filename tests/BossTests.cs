@@ -140,10 +140,9 @@ public class BossTests : SceneTest
 		CorgiController controller = alea.GetComponent<CorgiController>();
 		Load();
 
-		// Away from the bottom level: a shot, and no teleport.
+		// Away from the bottom level: a shot, no teleport, and it walks away from the wall.
 		controller.State.IsCollidingRight = true;
 		Run(0.5f);
-		controller.State.IsCollidingRight = false;
 		Assert.True(fire.GetComponent<Animator>().GetBool("Burning"));
 		Assert.False(alea.GetComponent<DamageOnTouch>().enabled);
 		Run(0.6f);
@@ -152,11 +151,15 @@ public class BossTests : SceneTest
 		Run(0.7f);
 		Assert.Equal(Cond.Normal, character.ConditionState.CurrentState);
 		Assert.Equal(Vector3.zero, alea.transform.position);
-		Assert.True(controller.Speed.x > 0);
+		Assert.True(controller.Speed.x < 0);
+		Run(1f);
+		Assert.Equal(1, gun.ShotsFired);
+		controller.State.IsCollidingRight = false;
 
 		area.setCurrentArea(Area.BOTTOM);
-		controller.State.IsCollidingRight = true;
+		controller.State.IsCollidingLeft = true;
 		Run(1.1f);
+		controller.State.IsCollidingLeft = false;
 		Assert.Equal(2, gun.ShotsFired);
 		Run(1f);
 		Assert.Equal(gong.transform.position, alea.transform.position);
@@ -231,7 +234,7 @@ public class BossTests : SceneTest
 		Assert.True(flags.GetBool("RaiseRightFlag"));
 		Assert.All(mets, met => Assert.False(met.activeSelf));
 		Run(2f);
-		Assert.Equal(new[] { 1, 0 }, Shots("Cat", 2));
+		Assert.Equal(1, Shots("Cat", 2).Sum());
 		Run(3f);
 		Assert.True(flags.GetBool("RaiseLeftFlag"));
 	}
@@ -345,7 +348,7 @@ public class BossTests : SceneTest
 		Host.Step(1f / 60);
 		Assert.True(animator.GetBool("whirl"));
 		Assert.False(peggy.GetComponent<Stompable>().enabled);
-		Assert.Contains(Whirl(peggy), new[] { 1, 2 });
+		Assert.Contains(Whirl(peggy), new[] { 1, 2, 4 });
 		Run(2.1f);
 		Assert.Equal(4, Shots("Shot", 4).Sum());
 
@@ -360,12 +363,13 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void PeggyNeverWhirlsToHerLastSpotOrThePlayersArea()
+	public void PeggyWhirlsToEverySpotButHerLastOrThePlayersArea()
 	{
 		Random.InitState(7);
 		GameObject peggy = Peggy(Area.TOP);
 		Load();
 		int last = 0;
+		var seen = new System.Collections.Generic.HashSet<int>();
 		for (int i = 0; i < 48; i++)
 		{
 			int player = i % 6;
@@ -374,7 +378,45 @@ public class BossTests : SceneTest
 			Assert.NotEqual(last, spot);
 			Assert.NotEqual(player < 2 ? 0 : 5 - player, spot);
 			last = spot;
+			seen.Add(spot);
 		}
+		Assert.Equal(5, seen.Count);
+	}
+
+	[Fact]
+	public void PeggyStartsOverWhenEnabledAgainDuringHerDelayOrAWhirl()
+	{
+		GameObject peggy = Peggy(Area.TOP);
+		Load();
+		Run(1f);
+		peggy.SetActive(false);
+		peggy.SetActive(true);
+		Run(4.6f);
+		Assert.Equal(2, Shots("Shot", 4).Sum());
+
+		Until(() => peggy.GetComponent<Animator>().GetBool("whirl"));
+		peggy.SetActive(false);
+		peggy.SetActive(true);
+		Assert.True(peggy.GetComponent<Stompable>().enabled && peggy.GetComponent<DamageOnTouch>().enabled);
+		Run(5f);
+		Assert.Equal(4, Shots("Shot", 4).Sum());
+	}
+
+	[Fact]
+	public void PeggyIgnoresDamageWhileHerInstantSequenceRuns()
+	{
+		GameObject peggy = Peggy(Area.TOP);
+		Load();
+		Run(2.1f);
+		MMEventManager.TriggerEvent(new MMBossDamagedEvent());
+		Whirl(peggy);
+		Vector3 spot = peggy.transform.position;
+		Run(1.2f);
+		// Damaged again while the sequence commands: no second whirl.
+		MMEventManager.TriggerEvent(new MMBossDamagedEvent());
+		Run(1f);
+		Assert.Equal(2, Shots("Shot", 4).Sum());
+		Assert.Equal(spot, peggy.transform.position);
 	}
 
 	static void Stay(GameObject zone, Collider2D who, float seconds)
@@ -412,6 +454,8 @@ public class BossTests : SceneTest
 
 		Run(8.1f);
 		Assert.Equal(new[] { false, true }, lights.Select(l => l.activeSelf));
+		// Stopping the guard dog leaves the other dogs' sequences running.
+		guardDog.stopAllCoroutines();
 		Run(2.3f);
 		Assert.Equal(new[] { 0, 1 }, Shots("Dog", 2));
 		Run(8f);
@@ -442,6 +486,18 @@ public class BossTests : SceneTest
 		Assert.Equal(Cond.Normal, character.ConditionState.CurrentState);
 		Assert.True(ralvavo.GetComponent<AIWalk>().enabled);
 		Assert.True(ralvavo.GetComponent<CharacterDash>().isDashing());
+
+		// Disabled mid-bite and enabled again, as on a respawn: the dogs bite and fire again.
+		Stay(guard, player, 4.1f);
+		Assert.True(guardDog.lightObject.activeSelf);
+		int fired = Shots("Dog", 2).Sum();
+		ralvavo.SetActive(false);
+		Assert.False(guardDog.lightObject.activeSelf);
+		ralvavo.SetActive(true);
+		Stay(guard, player, 4.1f);
+		Assert.True(guardDog.lightObject.activeSelf);
+		Run(6.5f);
+		Assert.Equal(fired + 1, Shots("Dog", 2).Sum());
 	}
 
 	[Fact]
@@ -485,5 +541,14 @@ public class BossTests : SceneTest
 		Assert.True(walk.enabled);
 		Run(2f);
 		Assert.Equal(2, gun.ShotsFired);
+
+		// A cooldown shorter than the attack starts no second attack before the first ends.
+		mechanic.shootCooldown = 5f;
+		Run(8.1f);
+		Assert.True(animator.GetBool("ShootDelay"));
+		Run(5.2f);
+		Assert.False(animator.GetBool("ShootDelay"));
+		Assert.True(animator.GetBool("Burning"));
+		Assert.Equal(4, gun.ShotsFired);
 	}
 }

@@ -194,19 +194,21 @@ public class EnemyAndSceneTests : SceneTest
 	{
 		At("Camera", 50).tag = "MainCamera";
 		Weapon bottle = Make<Weapon>("Bottle");
+		Weapon glass = Make<Weapon>("Glass");
 		ShootDown shooter = Make("Shooter", typeof(Character), typeof(ShootDown)).GetComponent<ShootDown>();
 		shooter.throwInterval = 1;
-		shooter.WeaponPool = new[] { bottle };
+		shooter.WeaponPool = new[] { bottle, glass };
 		WineThrowers crowd = Make<WineThrowers>();
 		crowd.throwers = new[] { Make("Fan1", typeof(Animator), typeof(CharacterHandleWeapon)), Make("Fan2", typeof(Animator), typeof(CharacterHandleWeapon)) };
 		int Cheering() => crowd.throwers.Count(fan => fan.GetComponent<Animator>().GetBool("cheer"));
+		Random.InitState(1);
 		Load();
-		Run(2.5f);
-		Assert.Equal(2, bottle.ShotsFired);
-		Assert.Same(bottle, shooter.GetComponent<CharacterHandleWeapon>().CurrentWeapon);
+		Run(4.5f);
+		Assert.Equal(4, bottle.ShotsFired + glass.ShotsFired);
+		Assert.True(bottle.ShotsFired > 0 && glass.ShotsFired > 0);
 		shooter.transform.position = new Vector3(200, 0, 0);
 		Run(1);
-		Assert.Equal(2, bottle.ShotsFired);
+		Assert.Equal(4, bottle.ShotsFired + glass.ShotsFired);
 
 		crowd.startThrowing();
 		Run(0.9f);

@@ -144,8 +144,18 @@ public class LevelMapTests : SceneTest
 		Assert.False(map.gameObject.activeSelf);
 		Assert.True(screens.settingsMenu.activeSelf);
 		Assert.Null(screens.eventSystem.currentSelectedGameObject);
+		screens.showHelpScreen();
+		Assert.False(screens.settingsMenu.activeSelf);
 		screens.showLevelSelectionScreen();
 		Assert.True(map.gameObject.activeSelf);
+		Assert.False(screens.helpMenu.activeSelf);
+
+		// Start before any level is chosen stays on the map.
+		map.goToSelectedLevel();
+		Assert.NotEqual("StartScreen", SceneManager.GetActiveScene().name);
+		map.changeCharacter(CharacterEnums.Character.Hotze);
+		Assert.Same(map.hotzeHighlightedSprite, map.hotzeCharacterImage.sprite);
+		Assert.Same(map.fipsNormalSprite, map.fipsCharacterImage.sprite);
 
 		map.setSelectedLevel("LEVEL_3");
 		Assert.Same(map.level3HighlightedSprite, map.level3Image.sprite);

@@ -74,13 +74,17 @@ namespace MEC
 			return float.NaN;
 		}
 
-		public static int KillCoroutines(string tag)
+		public static int KillCoroutines(string tag) => Kill(r => r.tag == tag);
+
+		public static int KillCoroutines(CoroutineHandle handle) => Kill(r => r.id == handle.id);
+
+		static int Kill(Predicate<Routine> match)
 		{
 			if (instance == null)
 			{
 				return 0;
 			}
-			List<Routine> killed = instance.routines.FindAll(r => r.tag == tag && !r.done);
+			List<Routine> killed = instance.routines.FindAll(r => match(r) && !r.done);
 			killed.ForEach(r => r.done = true);
 			return killed.Count;
 		}
