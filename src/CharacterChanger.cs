@@ -120,23 +120,23 @@ public class CharacterChanger : MonoBehaviour
 	{
 		if (character == "Hotze")
 		{
-			MoreMountains.Tools.PersistentSingleton<GameManager>.Instance.setCharacterPrefab(hotze.characterPrefab, hotze.characterCarPrefab);
+			GameManager.Instance.setCharacterPrefab(hotze.characterPrefab, hotze.characterCarPrefab);
 		}
 		else if (character == "Fips")
 		{
-			MoreMountains.Tools.PersistentSingleton<GameManager>.Instance.setCharacterPrefab(fips.characterPrefab, fips.characterCarPrefab);
+			GameManager.Instance.setCharacterPrefab(fips.characterPrefab, fips.characterCarPrefab);
 		}
 		else if (character == "NakedHotze")
 		{
-			MoreMountains.Tools.PersistentSingleton<GameManager>.Instance.setCharacterPrefab(nakedHotze.characterPrefab, nakedHotze.characterCarPrefab);
+			GameManager.Instance.setCharacterPrefab(nakedHotze.characterPrefab, nakedHotze.characterCarPrefab);
 		}
 		else if (character == "NakedFips")
 		{
-			MoreMountains.Tools.PersistentSingleton<GameManager>.Instance.setCharacterPrefab(nakedFips.characterPrefab, nakedFips.characterCarPrefab);
+			GameManager.Instance.setCharacterPrefab(nakedFips.characterPrefab, nakedFips.characterCarPrefab);
 		}
 		else
 		{
-			MoreMountains.Tools.PersistentSingleton<GameManager>.Instance.setCharacterPrefab(hotze.characterPrefab, hotze.characterCarPrefab);
+			GameManager.Instance.setCharacterPrefab(hotze.characterPrefab, hotze.characterCarPrefab);
 		}
 	}
 
@@ -277,7 +277,7 @@ public class CharacterChanger : MonoBehaviour
 			Quaternion translatedRotation = this.levelSelectionMapCharacter.transform.localRotation;
 			// The temporary source lives for the clip's length, so SwitchSfx needs an AudioSource
 			// with a clip.
-			PersistentSingleton<SoundManager>.Instance.InstantiateAudioSource(SwitchSfx, SwitchSfx.GetComponent<AudioSource>().clip.length, translatedPosition, translatedRotation);
+			SoundManager.Instance.InstantiateAudioSource(SwitchSfx, SwitchSfx.GetComponent<AudioSource>().clip.length, translatedPosition, translatedRotation);
 		}
 	}
 

@@ -79,7 +79,7 @@ public class HauptmannFlagMechanic : MonoBehaviour
     {
         if (raiseFlagSfx != null)
         {
-            MoreMountains.Tools.PersistentSingleton<MoreMountains.CorgiEngine.SoundManager>.Instance.InstantiateAudioSource(raiseFlagSfx, raiseFlagSfx.GetComponent<AudioSource>().clip.length, transform.position, transform.rotation);
+            MoreMountains.CorgiEngine.SoundManager.Instance.InstantiateAudioSource(raiseFlagSfx, raiseFlagSfx.GetComponent<AudioSource>().clip.length, transform.position, transform.rotation);
         }
         if (this.lastFlagState == FlagState.LEFT)
         {

@@ -92,7 +92,7 @@ public class HengesAIWalk : AIWalk
         yield return Timing.WaitForSeconds(0.25f);
         if (this.shootSfx != null)
         {
-            MoreMountains.Tools.PersistentSingleton<MoreMountains.CorgiEngine.SoundManager>.Instance.InstantiateAudioSource(shootSfx, shootSfx.GetComponent<AudioSource>().clip.length, transform.position, transform.rotation);
+            SoundManager.Instance.InstantiateAudioSource(shootSfx, shootSfx.GetComponent<AudioSource>().clip.length, transform.position, transform.rotation);
         }
         yield return Timing.WaitForSeconds(0.25f);
         closestArrowPortal.startArrows();

@@ -18,7 +18,7 @@ public class HighscorePosting : MonoBehaviour
             postHighscore();
         } else
         {
-            Singleton<GUIManager>.Instance.showHighscorePostDialog();
+            GUIManager.Instance.showHighscorePostDialog();
         }
     }
 
@@ -33,9 +33,9 @@ public class HighscorePosting : MonoBehaviour
 
     public void postHighscore()
     {
-        int highscore = Singleton<GUIManager>.Instance.getFinalHighscore();
+        int highscore = GUIManager.Instance.getFinalHighscore();
         // Levels without a leaderboard yield null and nothing is posted.
-        string boardID = this.getLeaderboardID(Singleton<LevelManager>.Instance.isLevel);
+        string boardID = this.getLeaderboardID(LevelManager.Instance.isLevel);
         if (boardID == null)
         {
             return;
@@ -71,11 +71,11 @@ public class HighscorePosting : MonoBehaviour
                 {
                     // The button is only disabled on success; a failure shows a notice and allows
                     // another try.
-                    Singleton<GUIManager>.Instance.hideHighscorePostDialog();
-                    Singleton<GUIManager>.Instance.disableHighscorePostButton();
+                    GUIManager.Instance.hideHighscorePostDialog();
+                    GUIManager.Instance.disableHighscorePostButton();
                 } else
                 {
-                    Singleton<GUIManager>.Instance.showHighscorePostFailedInformation();
+                    GUIManager.Instance.showHighscorePostFailedInformation();
                 }
             });
         }

@@ -70,7 +70,7 @@ public class LevelMenuController : MonoBehaviour
 	// Use this for initialization
 	public void Awake () 
 	{
-		gameManager = PersistentSingleton<GameManager>.Instance;
+		gameManager = GameManager.Instance;
 		gameManager.IsIngame = true;
 		refreshLevelProgress();
 
@@ -516,7 +516,7 @@ public class LevelMenuController : MonoBehaviour
 		}
 
 		// Unpausing before the load keeps the next scene from starting with the game still paused.
-		PersistentSingleton<GameManager>.Instance.UnPause();
+		GameManager.Instance.UnPause();
 		// A null or empty name falls back to "StartScreen".
 		if (string.IsNullOrEmpty(levelName))
 		{

@@ -328,7 +328,7 @@ public class MainMenuController : MonoBehaviour {
 	/// </summary>
 	public void loadLevelSelection(){
 		// The fade is sent only when a GUIManager exists; the scene load starts either way.
-		if (MoreMountains.Tools.Singleton<GUIManager>.Instance != null) {
+		if (GUIManager.Instance != null) {
 			MoreMountains.Tools.MMEventManager.TriggerEvent (new MoreMountains.MMInterface.MMFadeOutEvent (1f));
 		}
 		// The coroutine waits one second, the same length as the fade.
@@ -349,7 +349,7 @@ public class MainMenuController : MonoBehaviour {
 			yield return new WaitForSeconds(1.0f);
 		}
 		// reset time scale
-		PersistentSingleton<GameManager>.Instance.UnPause ();
+		GameManager.Instance.UnPause ();
 		// we load our scene
 		if (string.IsNullOrEmpty(levelName)) {
 			// An empty or null name falls back to the start screen.

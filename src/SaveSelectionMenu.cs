@@ -15,7 +15,7 @@ public class SaveSelectionMenu : MonoBehaviour {
 	private void Awake()
 	{
 		// The GameManager singleton is looked up once in Awake and kept for later use.
-		gameManager = PersistentSingleton<GameManager>.Instance;
+		gameManager = GameManager.Instance;
 	}
 
 	private void OnEnable()

@@ -66,7 +66,7 @@ public class StartLogoMove : MonoBehaviour {
 
     void Start()
     {
-        GameManager gameManager = PersistentSingleton<GameManager>.Instance;
+        GameManager gameManager = GameManager.Instance;
         // A missing GameManager also takes the branch that disables the layer.
         if (gameManager != null && !(gameManager.IsIngame))
         {

@@ -215,7 +215,7 @@ public class VideoClipPlayer : ButtonActivated
 
             GUIManager.Instance.setButtonsForIngame();
 
-            PersistentHumbleSingleton<BackgroundMusic>.Instance.Restart();
+            BackgroundMusic.Instance.Restart();
 
             GameManager.Instance.StartTimerForDialog();
 

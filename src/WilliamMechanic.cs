@@ -139,7 +139,7 @@ public class WilliamMechanic : MonoBehaviour, MMEventListener<MMBossShot>, MMEve
         _animator.SetBool("Burning", true);
 
         // The sound lasts as long as its clip; the prefab must have an AudioSource with a clip.
-        if(burningSfx != null) PersistentSingleton<SoundManager>.Instance.InstantiateAudioSource(burningSfx, burningSfx.GetComponent<AudioSource>().clip.length, transform.position, transform.rotation);
+        if(burningSfx != null) SoundManager.Instance.InstantiateAudioSource(burningSfx, burningSfx.GetComponent<AudioSource>().clip.length, transform.position, transform.rotation);
 
         yield return new WaitForSeconds(2.5f);
 
