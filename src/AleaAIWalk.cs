@@ -9,14 +9,14 @@ using MEC;
 /// Boss walk behaviour: moves towards the player on sight, shoots when bumping into a wall and teleports to the gong
 /// </summary>
 public class AleaAIWalk : AIWalk {
-    /// <summary>
-    /// While true, Update does nothing. Only the end of _shoot or _teleport clears it.
-    /// </summary>
     public float freezeDurationOnWallHit;
     public GameObject shootSfx;
     public GameObject teleportSfx;
     public GameObject redFire;
 
+    /// <summary>
+    /// While true, Update does nothing. Only the end of _shoot or _teleport clears it.
+    /// </summary>
     private bool stopUpdate = false;
     private CameraController _cameraController;
     private BossArenaAreaManager _areaManager;

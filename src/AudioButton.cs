@@ -21,7 +21,7 @@ public class AudioButton : MonoBehaviour {
 		if (SoundManager.Instance.SfxOn) {
 			SoundManager.Instance.switchSound(false);
 			} else {
-			SoundManager.Instance.switchSound(true);;
+			SoundManager.Instance.switchSound(true);
 		}
 		// Both sprites are refreshed after every toggle so the icon matches the new state.
 		updateGUI();
@@ -31,7 +31,7 @@ public class AudioButton : MonoBehaviour {
 		if (SoundManager.Instance.MusicOn) {
 			SoundManager.Instance.switchMusic(false);
 			} else {
-			SoundManager.Instance.switchMusic(true);;
+			SoundManager.Instance.switchMusic(true);
 		}
 		updateGUI();
 	}

@@ -10,7 +10,7 @@ namespace MoreMountains.CorgiEngine
 	[AddComponentMenu("Corgi Engine/Environment/Surface Modifier")]
 	public class SurfaceModifier:MonoBehaviour 
 	{
-		[HeaderAttribute("Friction")] 
+		[Header("Friction")] 
         [Information("Set a friction between 0.01 and 0.99 to get a slippery surface (close to 0 is very slippery, close to 1 is less slippery).\nOr set it above 1 to get a sticky surface. The higher the value, the stickier the surface.",InformationAttribute.InformationType.Info,false)]
 		/// the friction of the level section
 		public float Friction;
@@ -19,7 +19,7 @@ namespace MoreMountains.CorgiEngine
 		public bool forceDirection;
 		public bool blockInput;
 		public bool updateAnimator;
-		[HeaderAttribute("Force")] 
+		[Header("Force")] 
 		[Information("Use these to add X or Y (or both) forces to any CorgiController that gets grounded on this surface. Adding a X force will create a treadmill (negative value > treadmill to the left, positive value > treadmill to the right). A positive y value will create a trampoline, a bouncy surface, or a jumper for example.",InformationAttribute.InformationType.Info,false)]
 		/// the force to add to the character that goes on it
 		public Vector2 AddedForce = Vector2.zero;
