@@ -7,7 +7,7 @@ using Area = BossArenaAreaManager.BossArenaAreaIdentifier;
 using Cond = MoreMountains.CorgiEngine.CharacterStates.CharacterConditions;
 using Facing = MoreMountains.CorgiEngine.Character.FacingDirections;
 
-/// <summary>The bosses (J28-J36). Shots carry a tag of their own, so the ones in flight can be counted.</summary>
+/// <summary>The bosses. Shots carry a tag of their own, so the ones in flight can be counted.</summary>
 public class BossTests : SceneTest
 {
 	BossArenaAreaManager area;
@@ -87,7 +87,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J28_MartinCrashesIntoWallShakesDropsRocksFreezesAndTurns()
+	public void MartinCrashesIntoWallShakesDropsRocksFreezesAndTurns()
 	{
 		CameraController cam = Cam();
 		Rock("BossBottomSpawner", "Fixed");
@@ -121,7 +121,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J29_AleaShootsAtWallAndOnBottomLevelTeleportsToGongAndBack()
+	public void AleaShootsAtWallAndOnBottomLevelTeleportsToGongAndBack()
 	{
 		Cam();
 		Player(-4);
@@ -185,7 +185,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J30_HengesTurnsAtWallAndFiresArrowsFromPortalNearestPlayer()
+	public void HengesTurnsAtWallAndFiresArrowsFromPortalNearestPlayer()
 	{
 		Cam();
 		Player(8);
@@ -212,7 +212,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J31_HauptmannFlagsAlternateEveryFiveSecondsThrowersThenLauncher()
+	public void HauptmannFlagsAlternateEveryFiveSecondsThrowersThenLauncher()
 	{
 		GameObject[] mets = new GameObject[2];
 		for (int i = 0; i < 2; i++)
@@ -240,7 +240,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J32_HorrisThrowsThreeCoinsThenDrinksAlternatingAndOnlyDrinksAfterThirtyCoins()
+	public void HorrisThrowsThreeCoinsThenDrinksAlternatingAndOnlyDrinksAfterThirtyCoins()
 	{
 		Weapon coin = Make<Weapon>("Coin"), beer = Make<Weapon>("Beer"), wine = Make<Weapon>("Wine");
 		HorrisMechanic horris = Make("Horris", typeof(Character), typeof(CharacterHandleWeapon), typeof(HorrisMechanic)).GetComponent<HorrisMechanic>();
@@ -267,7 +267,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J33_KnutLaughsThenChangesWeaponAndJumpsAndLaughsAfterFive()
+	public void KnutLaughsThenChangesWeaponAndJumpsAndLaughsAfterFive()
 	{
 		Random.InitState(3);
 		Weapon[] weapons = { Make<Weapon>("Axe"), Make<Weapon>("Mug") };
@@ -330,7 +330,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J34_PeggyCommandsCannonsSupercommandsAfterThreeAndWhirlsOnDamage()
+	public void PeggyCommandsCannonsSupercommandsAfterThreeAndWhirlsOnDamage()
 	{
 		GameObject peggy = Peggy(Area.TOPLEFT);
 		Animator animator = peggy.GetComponent<Animator>();
@@ -429,7 +429,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J35_RalvavoDogsFireAlternatelyGuardDogBitesAfterStayAndStompOnStopper()
+	public void RalvavoDogsFireAlternatelyGuardDogBitesAfterStayAndStompOnStopper()
 	{
 		Collider2D player = Player(0).GetComponent<BoxCollider2D>();
 		GameObject[] lights = new GameObject[2];
@@ -501,7 +501,7 @@ public class BossTests : SceneTest
 	}
 
 	[Fact]
-	public void J36_WilliamShootsTwiceAndBurnsWhenPlayerAheadAndStompCancels()
+	public void WilliamShootsTwiceAndBurnsWhenPlayerAheadAndStompCancels()
 	{
 		GameObject player = Player(5);
 		player.layer = 9;

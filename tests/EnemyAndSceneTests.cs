@@ -8,7 +8,7 @@ using Xunit;
 using LB = LetterboxCamera;
 using Area = BossArenaAreaManager.BossArenaAreaIdentifier;
 
-/// <summary>Enemies, projectiles, scene helpers and the side-scrolling runner (J21-J26, J37).</summary>
+/// <summary>Enemies, projectiles, scene helpers and the side-scrolling runner.</summary>
 public class EnemyAndSceneTests : SceneTest
 {
 	const float Frame = 1f / 60;
@@ -60,7 +60,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J21_RockLaunchedAfterPhasesFliesToTargetAndIsDestroyed()
+	public void RockLaunchedAfterPhasesFliesToTargetAndIsDestroyed()
 	{
 		RockProjectileSpawner rock = Rock(true);
 		Animator animator = rock.GetComponent<Animator>();
@@ -98,7 +98,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J22_PathFollowerMovesAlongPathFallingOnlyWhileVertical()
+	public void PathFollowerMovesAlongPathFallingOnlyWhileVertical()
 	{
 		PathFollowAI ghost = Make("Ghost", typeof(Animator), typeof(PathFollowAI)).GetComponent<PathFollowAI>();
 		ghost.PathElements = new List<Vector3> { Vector3.zero, new Vector3(0, -2, 0), new Vector3(3, -2, 0) };
@@ -123,7 +123,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J23_DashesAtSeenPlayerUnlessBlockedAndStoppersEndIt()
+	public void DashesAtSeenPlayerUnlessBlockedAndStoppersEndIt()
 	{
 		AIDashOnSight sight = DashEnemy();
 		GameObject enemy = sight.gameObject;
@@ -190,7 +190,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J24_ShooterFiresOnIntervalNearCameraAndCrowdCheers()
+	public void ShooterFiresOnIntervalNearCameraAndCrowdCheers()
 	{
 		At("Camera", 50).tag = "MainCamera";
 		Weapon bottle = Make<Weapon>("Bottle");
@@ -223,7 +223,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J25_SchatzluziRunsAtSightStopsAtStopperAndPortalsAway()
+	public void SchatzluziRunsAtSightStopsAtStopperAndPortalsAway()
 	{
 		GameObject luzi = Make("Luzi", typeof(Animator), typeof(Character), typeof(CorgiController), typeof(CharacterHorizontalMovement),
 			typeof(Schatzluzi), typeof(BoxCollider2D));
@@ -259,7 +259,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J26_SceneHelpersDoWhatTheirNamesSay()
+	public void SceneHelpersDoWhatTheirNamesSay()
 	{
 		Host.SetScreen(1024, 768);
 		Make("Camera", typeof(Camera)).tag = "MainCamera";
@@ -325,7 +325,7 @@ public class EnemyAndSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void J37_RunnerShowsFoodLogsWinScrollsTeleportsAndLoops()
+	public void RunnerShowsFoodLogsWinScrollsTeleportsAndLoops()
 	{
 		GameObject dragonObject = Make("Dragon", typeof(LB.DragonClass), typeof(LB.PlayerScrollScript), typeof(BoxCollider2D));
 		LB.DragonClass dragon = dragonObject.GetComponent<LB.DragonClass>();

@@ -111,7 +111,7 @@ public class HudAndPlayerTests : SceneTest
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void J15_HudShowsValuesAndSwitchesLayouts(bool fourThree)
+	public void HudShowsValuesAndSwitchesLayouts(bool fourThree)
 	{
 		if (fourThree)
 		{
@@ -178,7 +178,7 @@ public class HudAndPlayerTests : SceneTest
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void J16_ScoreScreenSumsStarsAndRecord(bool skip)
+	public void ScoreScreenSumsStarsAndRecord(bool skip)
 	{
 		GUIManager gui = Level(LEVEL.LEVEL1, 12, 87, 1);
 		Evaluate(gui, 4, 20, skip);
@@ -216,7 +216,7 @@ public class HudAndPlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void J17_ScoreReachesTheLevelsBoardAfterConsentAskedOnce()
+	public void ScoreReachesTheLevelsBoardAfterConsentAskedOnce()
 	{
 		GUIManager gui = Level(LEVEL.LEVEL2, 12, 87, 1);
 		HighscorePosting posting = Make<HighscorePosting>();
@@ -259,7 +259,7 @@ public class HudAndPlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void J18_DrinksMakeDrunkUntilTheButtonStartsSuperDrunkAndPuke()
+	public void DrinksMakeDrunkUntilTheButtonStartsSuperDrunkAndPuke()
 	{
 		GUIManager gui = Hud();
 		GameObject p = Player(typeof(CharacterHandleWeapon));
@@ -344,7 +344,7 @@ public class HudAndPlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void J19_RocketCoinBoostsForItsTimeButNotPastTheCap()
+	public void RocketCoinBoostsForItsTimeButNotPastTheCap()
 	{
 		GameObject p = Player();
 		RocketCoin[] coins = { Make<RocketCoin>(), Make<RocketCoin>() };
@@ -368,7 +368,7 @@ public class HudAndPlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void J20_SurfaceModifierPushesBlocksAndRestoresButIgnoresEnemies()
+	public void SurfaceModifierPushesBlocksAndRestoresButIgnoresEnemies()
 	{
 		Hud();
 		GameObject p = Player(typeof(Animator));
@@ -404,7 +404,7 @@ public class HudAndPlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void J27_AchievementRulesCountPlayerJumpsPickupsLevelEndAndDeath()
+	public void AchievementRulesCountPlayerJumpsPickupsLevelEndAndDeath()
 	{
 		AchievementRules rules = Make<AchievementRules>();
 		GameObject p = Player(typeof(CharacterJump));

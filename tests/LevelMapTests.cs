@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 
-/// <summary>J9 to J14: the level map, its menus, the vinyl jukebox and the videos.</summary>
+/// <summary>The level map, its menus, the vinyl jukebox and the videos.</summary>
 public class LevelMapTests : SceneTest
 {
 	/// <summary>Sets every unassigned public reference as the inspector would: sprites, objects (with Image and Button), components.</summary>
@@ -52,7 +52,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J9_LevelMapShowsProgressAndFollowsSignIn()
+	public void LevelMapShowsProgressAndFollowsSignIn()
 	{
 		PlayerPrefs.SetInt("levelsUnlocked", 3);
 		PlayerPrefs.SetString("CurrentLanguage", "EN");
@@ -101,7 +101,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J9_FirstRunOpensLevelOneAndOddValuesKeepTheMap()
+	public void FirstRunOpensLevelOneAndOddValuesKeepTheMap()
 	{
 		PlayGamesPlatform.Activate().Authenticate(ok => { }, false);
 		LevelMenuController m = Menu();
@@ -129,7 +129,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J10_LevelChoiceIsHighlightedAndLoaded()
+	public void LevelChoiceIsHighlightedAndLoaded()
 	{
 		LevelSelectionMapMenu map = Fill(Make<LevelSelectionMapMenu>());
 		LevelSelectionMenuController screens = Make<LevelSelectionMenuController>();
@@ -171,7 +171,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J10_UnknownLevelNameThrowsAndChangesNothing()
+	public void UnknownLevelNameThrowsAndChangesNothing()
 	{
 		LevelSelectionMapMenu map = Fill(Make<LevelSelectionMapMenu>());
 		Load();
@@ -186,7 +186,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J11_CharacterLearnsItsElementAndWalksTheMap()
+	public void CharacterLearnsItsElementAndWalksTheMap()
 	{
 		LevelMapPathElement[] e = new LevelMapPathElement[3];
 		for (int i = 0; i < 3; i++)
@@ -252,7 +252,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J12_VinylJukeboxPlaysUnlockedSongsAndRestartsTheMusic()
+	public void VinylJukeboxPlaysUnlockedSongsAndRestartsTheMusic()
 	{
 		VinylSelectionController v = Jukebox(1, 3);
 		LevelMenuController m = Menu(v.gameObject);
@@ -302,7 +302,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J12_LockedVinylCannotBePlayed()
+	public void LockedVinylCannotBePlayed()
 	{
 		VinylSelectionController v = Jukebox(2);
 		Load();
@@ -324,7 +324,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J13_MenuVideoPlaysTheLanguagesClipAndSkipClearsTheScreen()
+	public void MenuVideoPlaysTheLanguagesClipAndSkipClearsTheScreen()
 	{
 		MenuVideoClipPlayer p = Make<MenuVideoClipPlayer>();
 		p.image = Off(Make("Video", typeof(RawImage))).GetComponent<RawImage>();
@@ -373,7 +373,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J14_VideoZoneSkipsAndReturnsToTheLevel()
+	public void VideoZoneSkipsAndReturnsToTheLevel()
 	{
 		VideoClipPlayer v = VideoZone(out GUIManager gui);
 		PlayerPrefs.SetString("CurrentLanguage", "EN");
@@ -403,7 +403,7 @@ public class LevelMapTests : SceneTest
 	}
 
 	[Fact]
-	public void J14_VideoPlaysOnceThenGoesToLevelSelection()
+	public void VideoPlaysOnceThenGoesToLevelSelection()
 	{
 		VideoClipPlayer v = VideoZone(out _);
 		v.backToLevelSceneAfterwards = true;

@@ -13,7 +13,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Start screen, main menu, language, sound switches and character selection (J1-J8).</summary>
+/// <summary>Start screen, main menu, language, sound switches and character selection.</summary>
 public class MenuTests : SceneTest
 {
 	GameObject Ui(string name) => Make(name, typeof(RectTransform), typeof(Image), typeof(Button));
@@ -67,7 +67,7 @@ public class MenuTests : SceneTest
 	static string Scene => SceneManager.GetActiveScene().name;
 
 	[Fact]
-	public void J1_StartMenuShowsOneScreenAtATime()
+	public void StartMenuShowsOneScreenAtATime()
 	{
 		EventSystem events = Make<EventSystem>();
 		StartMenuController menu = Fill(Make<StartMenuController>());
@@ -105,7 +105,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J2_IntroLogoMovesBackgroundFadesAndFirstStartPanelShowsOnce()
+	public void IntroLogoMovesBackgroundFadesAndFirstStartPanelShowsOnce()
 	{
 		MainMenuController main = Main();
 		StartLogoMove logo = Fill(Make<StartLogoMove>());
@@ -133,7 +133,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J2_InGameTheLogoLayerHidesItself()
+	public void InGameTheLogoLayerHidesItself()
 	{
 		StartLogoMove logo = Fill(Make<StartLogoMove>());
 		GameManager.Instance.IsIngame = true;
@@ -144,7 +144,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J3_SignInStateDrivesTheButtonsAndPopupsLockTheMenu()
+	public void SignInStateDrivesTheButtonsAndPopupsLockTheMenu()
 	{
 		MainMenuController m = Main();
 		Load();
@@ -173,7 +173,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J4_PanelsDarkenTheMenuAndLinksOpenTheRightAddress()
+	public void PanelsDarkenTheMenuAndLinksOpenTheRightAddress()
 	{
 		MainMenuController m = Main();
 		PlayGamesPlatform.Instance.Authenticate(ok => { }, false);
@@ -214,7 +214,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J5_MenusFadeOutAndLoadTheNextScene()
+	public void MenusFadeOutAndLoadTheNextScene()
 	{
 		Make("Camera", typeof(Camera)).tag = "MainCamera";
 		Make<EventSystem>();
@@ -243,7 +243,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J6_LanguageFollowsTheSystemThenTheFlag()
+	public void LanguageFollowsTheSystemThenTheFlag()
 	{
 		LanguageManager flag = Fill(Make("Flag", typeof(Image), typeof(LanguageManager)).GetComponent<LanguageManager>());
 		SpriteLanguageChanger art = Fill(Make("Art", typeof(Image), typeof(SpriteLanguageChanger)).GetComponent<SpriteLanguageChanger>());
@@ -277,7 +277,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J6_UnknownStoredAndSystemLanguagesFallBackToGerman()
+	public void UnknownStoredAndSystemLanguagesFallBackToGerman()
 	{
 		PlayerPrefs.SetString("CurrentLanguage", "FR");
 		LanguageManager flag = Fill(Make("Flag", typeof(Image), typeof(LanguageManager)).GetComponent<LanguageManager>());
@@ -287,7 +287,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J7_SwitchesFlipMusicAndSoundAndTheirIcons()
+	public void SwitchesFlipMusicAndSoundAndTheirIcons()
 	{
 		SoundManager sound = Make<SoundManager>();
 		sound.SfxOn = false;
@@ -350,7 +350,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J8_CharacterChoiceIsStoredShownAndPaged()
+	public void CharacterChoiceIsStoredShownAndPaged()
 	{
 		CharacterChanger c = Changer();
 		Load();
@@ -381,7 +381,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J8_UnknownCharacterFallsBackToHotzeAndRestrictedNeedItsPurchase()
+	public void UnknownCharacterFallsBackToHotzeAndRestrictedNeedItsPurchase()
 	{
 		PlayerPrefs.SetString("CurrentCharacter", "Bob");
 		CharacterChanger c = Changer();

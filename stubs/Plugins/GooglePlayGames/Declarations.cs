@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plugin: types its files in src/ only declare against. No job calls them.
+// Stand-in for the Google Play Games plugin: types its files in src/ only declare against. Nothing calls them.
 namespace GooglePlayGames
 {
 	public interface TokenClient
